@@ -47,5 +47,16 @@ public class State : MonoBehaviour
     {
         m_ID = id;
     }
+
+    // Returning true tells a UIStateMachine that the state showed or hid itself.
+    public virtual bool ShowUI()
+    {
+        return false;
+    }
+
+    public virtual bool HideUI()
+    {
+        return false;
+    }
     
 }
