@@ -10,7 +10,8 @@ public class PauseAwareState : ARStateTimed
     public override void OnARPaused(bool paused) { pauses.Add(paused); }
 }
 
-public class ARFlowTests : EngineTest
+// Builds an image target whose child holds an ARStateMachine, as an experience's scene has it.
+public abstract class ARSceneTest : EngineTest
 {
     protected GameObject m_Root, m_MachineObject;
     protected ImageTargetBehaviour m_Target;
@@ -48,6 +49,29 @@ public class ARFlowTests : EngineTest
         Engine.Step(0.25f);
     }
 
+    // A machine of its own with timed states chained in order, the last staying.
+    protected static ARStateMachine MakeMachine(string name, params string[] states)
+    {
+        GameObject go = Make(name, null, false);
+        ARStateTimed previous = null;
+        foreach (string stateName in states)
+        {
+            ARStateTimed state = Make(stateName, go).AddComponent<ARStateTimed>();
+            state.m_TransitionAfter = 1000;
+            state.m_NextState = state;
+            if (previous != null) previous.m_NextState = state;
+            previous = state;
+        }
+        ARStateMachine machine = go.AddComponent<ARStateMachine>();
+        machine.m_AutoGenerateIDs = true;
+        machine.m_InitialState = go.transform.GetChild(0).GetComponent<State>();
+        go.SetActive(true);
+        return machine;
+    }
+}
+
+public class ARFlowTests : ARSceneTest
+{
     [Fact]
     public void FoundTargetRunsTheStatesAndLostTargetPausesThem()
     {
