@@ -167,8 +167,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 	}
 	
 	/// <summary>
-	/// Tiles are keyed by directory listing order, filled row by row from home; wrapping resets x
-	/// to 0, not home.x, so rows after the first only line up when home.x is 0.
+	/// Tiles are keyed by file name order, filled row by row from home to home plus the map's size.
 	/// </summary>
 	public IEnumerator LoadTextures(string resource, bool hidden, Map map)
 	{
@@ -183,6 +182,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 		path += hidden ? "Hidden/" : "/";
 		
 		string[] textureFiles = System.IO.Directory.GetFiles(path);
+		System.Array.Sort(textureFiles, System.StringComparer.Ordinal);
 		
 		int x = Mathf.FloorToInt(map.home.x);
 		int y = Mathf.FloorToInt(map.home.y);
@@ -200,12 +200,12 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 				map.mapTextures.Add(new Vector2(x, y), www.texture);
 				
 				++x;
-				if(x >= map.width)
+				if(x >= map.home.x + map.width)
 				{
-					x = 0;
+					x = Mathf.FloorToInt(map.home.x);
 					++y;
 				}
-				if(y >= map.height)
+				if(y >= map.home.y + map.height)
 					break;
 			}
 		}
@@ -226,6 +226,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 		path += map.hidden ? "Hidden/" : "/";
 		
 		string[] textureFiles = System.IO.Directory.GetFiles(path);
+		System.Array.Sort(textureFiles, System.StringComparer.Ordinal);
 		
 		int x = Mathf.FloorToInt(map.home.x);
 		int y = Mathf.FloorToInt(map.home.y);
@@ -237,12 +238,12 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 			map.mapTextureNames.Add(new Vector2(x, y), file);
 			
 			++x;
-			if(x >= map.width)
+			if(x >= map.home.x + map.width)
 			{
-				x = 0;
+				x = Mathf.FloorToInt(map.home.x);
 				++y;
 			}
-			if(y >= map.height)
+			if(y >= map.home.y + map.height)
 				break;
 		}
 	}
@@ -442,14 +443,18 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 	}
 	
 	/// <summary>
-	/// LoadMap is a coroutine; calling it without StartCoroutine runs none of its body, so the
-	/// point list is built from maps already loaded.
+	/// Loads every map as a coroutine and builds the point list once they are all loaded.
 	/// </summary>
 	public override void LoadMapData ()
 	{
+		StartCoroutine(LoadAllMaps());
+	}
+	
+	IEnumerator LoadAllMaps()
+	{
 		foreach(string resource in m_ResourceLocations)
 		{
-			LoadMap(resource, false);
+			yield return StartCoroutine( LoadMap(resource, false) );
 		}
 		
 		BuildPointsList();

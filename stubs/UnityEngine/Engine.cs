@@ -1,10 +1,10 @@
 // Stand-in for the Unity 4 player loop (UnityEngine): the host steps frames with Engine.Step and clears the scene with Engine.Reset.
+// As in Unity, an exception thrown by a script is logged and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -74,7 +74,7 @@ namespace UnityEngine
         static object Invoke(MethodInfo m, object target, object[] args)
         {
             try { return m.Invoke(target, args); }
-            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
         }
 
         internal static object Call(MonoBehaviour mb, string name)
@@ -263,7 +263,7 @@ namespace UnityEngine
             co.m_Frame = Time.frameCount;
             bool more;
             try { more = co.m_Routine.MoveNext(); }
-            catch { s_Coroutines.Remove(co); co.m_Done = true; throw; }
+            catch (Exception e) { Debug.LogException(e); more = false; }
             if (!more) { co.m_Done = true; s_Coroutines.Remove(co); return; }
             co.m_Wait = co.m_Routine.Current;
             WaitForSeconds wait = co.m_Wait as WaitForSeconds;

@@ -177,6 +177,11 @@ namespace UnityEngine
         public static void Log(object message) { Write(message, LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
+        public static void LogException(Exception exception)
+        {
+            Console.WriteLine(exception);
+            if (Application.s_LogCallback != null) Application.s_LogCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
+        }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
