@@ -52,7 +52,8 @@ public class CameraControl : MonoBehaviour
     bool hasInput = false;
     if (m_HasFocus)
     {
-      hasInput = ProcessTouch();
+      // The mouse drags only when no finger is down.
+      hasInput = ProcessTouch() || ProcessMouse();
     }
     // Fling: with no fingers down, leftover drag velocity keeps moving the target and decays about
     // 5 times per second.

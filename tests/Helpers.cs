@@ -40,6 +40,11 @@ public abstract class EngineTest : IDisposable
         for (int i = 0; i < frames; ++i) Engine.Step(deltaTime);
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(expected == actual, expected.ToString("F3") + " != " + actual.ToString("F3"));
+    }
+
     // A blank PNG's signature and header: enough to tell its width and height.
     protected static byte[] Png(int width, int height)
     {

@@ -264,7 +264,14 @@ namespace UnityEngine
             bool more;
             try { more = co.m_Routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); more = false; }
-            if (!more) { co.m_Done = true; s_Coroutines.Remove(co); return; }
+            if (!more)
+            {
+                co.m_Done = true;
+                s_Coroutines.Remove(co);
+                // As in Unity, a coroutine waiting on this one goes on at once.
+                foreach (Coroutine waiting in s_Coroutines.Where(c => c.m_Wait == co).ToArray()) Advance(waiting);
+                return;
+            }
             co.m_Wait = co.m_Routine.Current;
             WaitForSeconds wait = co.m_Wait as WaitForSeconds;
             if (wait != null) co.m_Until = Time.time + wait.m_Seconds;
