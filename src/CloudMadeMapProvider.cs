@@ -71,6 +71,7 @@ public class CloudMadeMapProvider : Tile.AbstractMapProvider
       }));
       m_Instance.StartCoroutine(GetTileFromServer(url, filename, tex));
     }
+    updateFunction(tex);
   }
 
   public override Vector3 MapToTilePos(float lon, float lat, int zoom)
@@ -115,6 +116,7 @@ public class CloudMadeMapProvider : Tile.AbstractMapProvider
     if (www.error == null)
     {
       www.LoadImageIntoTexture(tex);
+      SaveTexture(filename, tex);
     }
     else
     {

@@ -127,7 +127,9 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
         public static string streamingAssetsPath { get; set; }
-        public static string persistentDataPath { get; set; }
+        static string s_PersistentDataPath;
+        // The app's own folder, there from the start as on a device.
+        public static string persistentDataPath { get { Directory.CreateDirectory(s_PersistentDataPath); return s_PersistentDataPath; } set { s_PersistentDataPath = value; } }
         // No scenes exist: a level load records the level's name.
         public static string loadedLevelName { get; private set; }
         public static AsyncOperation LoadLevelAsync(string levelName) { loadedLevelName = levelName; return new AsyncOperation(); }
