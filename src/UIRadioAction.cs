@@ -21,6 +21,12 @@ public class UIRadioAction<T> : UIButtonClickable where T : UIRadioButton<T>
 
     protected virtual void Start()
     { 
+        UIRadioButton<T>.onClick += OnItemSelect;
+    }
+
+    protected virtual void OnDestroy()
+    {
+        UIRadioButton<T>.onClick -= OnItemSelect;
     }
 
     protected virtual void RefreshUI()

@@ -79,4 +79,6 @@ public class Recorder : MonoBehaviour
     void OnStateBegin() { calls.Add("OnStateBegin"); }
     void OnStateEnd() { calls.Add("OnStateEnd"); }
     void Ping() { calls.Add("Ping"); }
+    void OnShow() { calls.Add("OnShow"); }
+    void OnHide() { calls.Add("OnHide"); }
 }
