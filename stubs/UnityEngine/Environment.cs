@@ -94,6 +94,7 @@ namespace UnityEngine
             mousePosition = Vector3.zero; mousePresent = true; simulateMouseWithTouches = false;
             touches = new Touch[0]; acceleration = Vector3.zero;
             compass = new Compass(); gyro = new Gyroscope { attitude = Quaternion.identity }; location = new LocationService();
+            SystemInfo.supportsGyroscope = SystemInfo.supportsAccelerometer = false;
         }
         static Input() { Reset(); }
     }
