@@ -55,7 +55,6 @@ namespace Vuforia
     public abstract class QCARAbstractBehaviour : MonoBehaviour
     {
         protected AndroidUnityPlayer mAndroidUnityPlayer;
-        public AndroidUnityPlayer AndroidUnityPlayer { get { return mAndroidUnityPlayer; } }
     }
 
     public class WireframeBehaviour : MonoBehaviour { }
