@@ -99,38 +99,36 @@ public class TileMapTests : EngineTest
         Near(new Vector3(16, -8, -1), pin.transform.position);
     }
 
+    // One frame with fingers down at these x positions, all in the phase given.
+    static void Fingers(TouchPhase phase, params float[] xs)
+    {
+        Input.touches = System.Array.ConvertAll(xs, x => new Touch { phase = phase, position = new Vector2(x, 300) });
+        Engine.Step(0.1f);
+        Input.touches = new Touch[0];
+    }
+
     [Fact]
     public void CameraControlDragsFlingsZoomsAndKeepsToItsBounds()
     {
         BuildCamera(5);
         Engine.Step(0.1f);
         Press();
-        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(800, 300) } };
-        Engine.Step(0.1f);
-        Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(656, 300) } };
-        Engine.Step(0.1f);
-        Input.touches = new Touch[0];
+        Fingers(TouchPhase.Began, 800);
+        Fingers(TouchPhase.Moved, 656);
         Steps(30, 0.1f);
         float flung = m_Camera.transform.position.x;
         Assert.InRange(flung, 2.5f, 6f);
         Steps(10, 0.1f);
         Assert.Equal(flung, m_Camera.transform.position.x, 2);
 
-        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(800, 300) } };
-        Engine.Step(0.1f);
-        Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(656, 300) } };
-        Engine.Step(0.1f);
-        Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = new Vector2(656, 300) } };
-        Engine.Step(0.1f);
-        Input.touches = new Touch[0];
+        Fingers(TouchPhase.Began, 800);
+        Fingers(TouchPhase.Moved, 656);
+        Fingers(TouchPhase.Stationary, 656);
         Steps(30, 0.1f);
         Assert.Equal(flung + 2, m_Camera.transform.position.x, 2);
 
-        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(600, 300) }, new Touch { phase = TouchPhase.Began, position = new Vector2(700, 300) } };
-        Engine.Step(0.1f);
-        Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(550, 300) }, new Touch { phase = TouchPhase.Moved, position = new Vector2(750, 300) } };
-        Engine.Step(0.1f);
-        Input.touches = new Touch[0];
+        Fingers(TouchPhase.Began, 600, 700);
+        Fingers(TouchPhase.Moved, 550, 750);
         Steps(20, 0.1f);
         Assert.True(m_Camera.orthographicSize < 5);
 
