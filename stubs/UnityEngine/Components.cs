@@ -93,7 +93,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public Rigidbody attachedRigidbody
         {
             get

@@ -220,6 +220,7 @@ namespace UnityEngine
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
+            if (from is MonoBehaviour) ((Behaviour)to).m_Enabled = ((Behaviour)from).m_Enabled;
             ((Component)to).OnCloned();
         }
 

@@ -46,7 +46,6 @@ namespace UnityEngine
         public LocationServiceStatus status { get; set; }
         public LocationInfo lastData { get; set; }
         public void Start() { if (status == LocationServiceStatus.Stopped) status = LocationServiceStatus.Initializing; }
-        public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
     public class Compass
@@ -116,7 +115,7 @@ namespace UnityEngine
         static Screen() { Reset(); }
     }
 
-    public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } }
+    public class AsyncOperation : YieldInstruction { }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 

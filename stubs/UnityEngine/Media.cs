@@ -132,7 +132,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("file://"))
             {
                 string path = url.Substring("file://".Length);
@@ -157,7 +156,6 @@ namespace UnityEngine
             return null;
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return m_Task.IsCompleted; } }
         public string error { get { return isDone ? m_Error : null; } }
         public byte[] bytes { get { return isDone && m_Task.Result != null ? m_Task.Result : new byte[0]; } }
