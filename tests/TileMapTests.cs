@@ -97,6 +97,9 @@ public class TileMapTests : EngineTest
         pin.transform.position = Vector3.zero;
         m_Layer.Refresh();
         Near(new Vector3(16, -8, -1), pin.transform.position);
+
+        maps.UnloadMap("city");
+        Assert.Null(tile.renderer.material);
     }
 
     // One frame with fingers down at these x positions, all in the phase given.
