@@ -179,9 +179,9 @@ namespace UnityEngine
             clone.transform.localRotation = source.transform.rotation;
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
-            foreach (GameObject go in Tree(clone))
-                if (go.activeInHierarchy)
-                    foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) if (!mb.m_Awoken) Wake(mb);
+            // The clone is built inactive; activating it wakes it as AddComponent would.
+            clone.m_ActiveSelf = false;
+            clone.SetActive(source.m_ActiveSelf);
             return comp != null ? map[comp] : clone;
         }
 

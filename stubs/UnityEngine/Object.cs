@@ -39,13 +39,13 @@ namespace UnityEngine
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Renderer renderer { get { return m_GameObject.renderer; } }
+        public Collider collider { get { return m_GameObject.collider; } }
+        public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
+        public Animation animation { get { return m_GameObject.animation; } }
+        public AudioSource audio { get { return m_GameObject.audio; } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Camera camera { get { return m_GameObject.camera; } }
 
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
