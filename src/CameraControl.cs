@@ -169,8 +169,11 @@ public class CameraControl : MonoBehaviour
     if (getBoundsFunc != null)
     {
       Bounds bounds = getBoundsFunc();
-      m_TargetPosition.x = Mathf.Clamp(m_TargetPosition.x, bounds.min.x, bounds.max.x);
-      m_TargetPosition.y = Mathf.Clamp(m_TargetPosition.y, bounds.min.y, bounds.max.y);
+      // An axis whose bounds are empty or narrower than the view is left free.
+      if (bounds.min.x <= bounds.max.x)
+        m_TargetPosition.x = Mathf.Clamp(m_TargetPosition.x, bounds.min.x, bounds.max.x);
+      if (bounds.min.y <= bounds.max.y)
+        m_TargetPosition.y = Mathf.Clamp(m_TargetPosition.y, bounds.min.y, bounds.max.y);
     }
   }
 

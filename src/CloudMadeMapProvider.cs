@@ -63,7 +63,7 @@ public class CloudMadeMapProvider : Tile.AbstractMapProvider
       string url = m_Instance.m_TileURL.FormatWith(ToDict(new
       {
         api_key = m_Instance.m_CloudMadeAPIKey,
-        server = m_Servers[(x + y) % 3],
+        server = m_Servers[((x + y) % 3 + 3) % 3],
         zoom = z,
         x = x,
         y = y,

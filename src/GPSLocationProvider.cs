@@ -7,6 +7,7 @@ public class GPSLocationProvider : TileLayer.AbstractLocationProvider
 
   public override IEnumerator WaitForLocation(TileLayer.UpdateLocation updateFunction)
   {
+    GPS.StartService();
     // Polls twice a second and waits at least once even when a fix is already valid.
     do
     {

@@ -24,6 +24,8 @@ public class NGUITile : Tile {
 		x = _x;
 		y = _y;
 		zoom = z;
+		// Clears the last cell's picture in case the provider has none for this one.
+		GetComponent<UITexture>().mainTexture = null;
 		mapProvider.GetTile(x, y, zoom, GotTexture);
 		
 		showing = true;

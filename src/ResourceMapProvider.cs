@@ -281,15 +281,21 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 			// Read the data file and store the map data
 			yield return StartCoroutine( ReadMap(resource, delegate(Map value) { map = value; }) );
 	
-			// If ReadMap found no data file this sets fields on an empty Map not in the list, and
-			// LoadTextureNames then reads an empty name.
+			// Stops when ReadMap found no data file
+			if(map.name == null)
+				yield break;
 			map.hidden = hidden;
 			dirty = true;
 		}
 		
 		// Store names to save memory when moving the map around
 		if(dirty)
+		{
 			LoadTextureNames(map);
+			
+			// Update the main map so it knows what points there are
+			MapChanged( map.bounds );
+		}
 	}
 	
 	IEnumerator ReadMap(string mapName, System.Action<Map> result)
@@ -336,9 +342,6 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 				Map prevMap = maps.Last();
 				map.totalPreviousSections = prevMap.totalPreviousSections + prevMap.sectionCounts.Count();
 			}
-			
-			// Update the main map so it knows what points there are
-			MapChanged( map.bounds );
 			
 			// Add map to list
 			maps.Add(map);

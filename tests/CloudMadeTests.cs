@@ -44,12 +44,12 @@ public class CloudMadeTests : EngineTest
             Assert.Equal(33, shown.width);
             Assert.Equal(Png(33, 33), File.ReadAllBytes(Application.persistentDataPath + "/3-4-2.png"));
 
-            provider.GetTile(5, 5, 3, t => { });
+            provider.GetTile(-5, 1, 3, t => { });
             StepUntil(() => m_Log.Exists(l => l.StartsWith("Texture failed to load: 404")));
-            Assert.Single(server.Requests.FindAll(p => p.EndsWith("/b/KEY/999/64/3/5/5.png")));
+            Assert.Single(server.Requests.FindAll(p => p.EndsWith("/c/KEY/999/64/3/-5/1.png")));
             Steps(21, 0.5f);
             StepUntil(() => server.Requests.Count == 3);
-            Assert.Equal(2, server.Requests.FindAll(p => p.EndsWith("/3/5/5.png")).Count);
+            Assert.Equal(2, server.Requests.FindAll(p => p.EndsWith("/3/-5/1.png")).Count);
         }
         Texture2D cached = null;
         provider.GetTile(4, 2, 3, t => cached = t);

@@ -14,7 +14,7 @@ public class ResourceMapTests : EngineTest
         WriteMap("south", 2, 1, 2, 2, "2", "600,-300\n700,-400", 11);
         m_Provider = Make("maps").AddComponent<ResourceMapProvider>();
         m_Provider.textureSize = 256;
-        m_Provider.m_ResourceLocations = new[] { "north", "south" };
+        m_Provider.m_ResourceLocations = new[] { "north", "missing", "south" };
         m_Provider.onMapChanged += m_Changes.Add;
     }
 
@@ -33,6 +33,7 @@ public class ResourceMapTests : EngineTest
         m_Provider.LoadMapData();
         Steps(10, 0.1f);
 
+        Assert.Contains("No datafile provided", m_Log);
         Assert.Equal(2, m_Provider.maps.Count);
         ResourceMapProvider.Map south = m_Provider.GetMap("south");
         Assert.Equal(new Rect(512, 256, 512, 512), south.bounds);
@@ -102,11 +103,5 @@ public class ResourceMapTests : EngineTest
         Assert.Equal(21, TileWidth(0, 0));
         m_Provider.StartCoroutine(m_Provider.LoadMap("north", false));
         Assert.Equal(1, TileWidth(0, 0));
-
-        m_ExpectedExceptions = 1;
-        m_Provider.StartCoroutine(m_Provider.LoadMap("missing", false));
-        Steps(3, 0.1f);
-        Assert.Contains("No datafile provided", m_Log);
-        Assert.False(m_Provider.IsMapLoaded("missing"));
     }
 }

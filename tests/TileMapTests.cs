@@ -61,9 +61,8 @@ public class TileMapTests : EngineTest
         maps.m_ResourceLocations = new[] { "city" };
         StaticLocationProvider location = Make("location").AddComponent<StaticLocationProvider>();
         location.m_location = new Vector2(1024, -512);
-        maps.LoadMapData();
-        Steps(3, 0.1f);
         BuildLayer<Tile>(maps, location, 4f / 256).gameObject.AddComponent<MeshRenderer>();
+        m_Layer.m_PreloadMap = true;
         m_Layer.m_TemplateTile.gameObject.AddComponent<MeshFilter>();
 
         Engine.Step(0.1f);
@@ -182,18 +181,20 @@ public class TileMapTests : EngineTest
         BuildLayer<NGUITile>(provider, Make("gps").AddComponent<GPSLocationProvider>(), 1).gameObject.AddComponent<UITexture>();
         Steps(5, 0.1f);
         Assert.False(m_Layer.enabled);
+        Assert.Equal(LocationServiceStatus.Initializing, Input.location.status);
         Input.location.status = LocationServiceStatus.Running;
         Input.location.lastData = new LocationInfo { latitude = 1, longitude = 2 };
         Steps(10, 0.1f);
         Assert.True(m_Layer.enabled);
-        // The provider's bounds are empty, so the camera keeps to one corner of the map.
-        NGUITile tile = (NGUITile)Shown().First(t => t.x == -2 && t.y == 0);
-        Assert.Same(provider.map[1], tile.GetComponent<UITexture>().mainTexture);
-        Assert.Null(((NGUITile)Shown().First(t => t.x == -2 && t.y == -1)).GetComponent<UITexture>().mainTexture);
+        Assert.InRange(Vector2.Distance(new Vector2(2, 1), m_Camera.transform.position), 0, 0.01f);
+        Assert.Same(provider.map[1], Shown().First(t => t.x == 4 && t.y == 0).GetComponent<UITexture>().mainTexture);
 
         int count = m_Layer.m_TileRoot.transform.childCount;
         m_Camera.orthographicSize = 0.2f;
         m_Layer.ScrollToWorld(new Vector3(-30, 0, 0), true);
+        Steps(3, 0.1f);
+        Assert.Equal(-30, m_Camera.transform.position.x);
+        Assert.All(Shown().Where(t => t.y < 0), t => Assert.Null(t.GetComponent<UITexture>().mainTexture));
         Assert.Equal(count, m_Layer.m_TileRoot.transform.childCount);
         Assert.True(Shown().All(t => t.x < -25));
         Assert.Contains(m_Layer.m_TileRoot.GetComponentsInChildren<NGUITile>(true), t => !t.gameObject.activeSelf);

@@ -33,8 +33,6 @@ public class ToolsTests : EngineTest
     [Fact]
     public void GPSFollowsTheLocationService()
     {
-        GPS.StartService();
-        Assert.Equal(LocationServiceStatus.Initializing, Input.location.status);
         Assert.False(GPS.HasValidLocation());
         Assert.True(GPS.CurrentLocation().Equals(0, 0));
         Input.location.status = LocationServiceStatus.Running;
