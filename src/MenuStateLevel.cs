@@ -65,7 +65,7 @@ public class MenuStateLevel : MenuState
 
   void Unlock()
   {
-    foreach (var level in from l in App.instance.levels where l.area == m_Area select l)
+    foreach (var level in from l in App.instance.levels where l.area == m_Area && l.progress == Progress.Locked select l)
     {
       level.progress = Progress.Unlocked;
     }

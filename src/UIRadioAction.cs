@@ -22,6 +22,7 @@ public class UIRadioAction<T> : UIButtonClickable where T : UIRadioButton<T>
     protected virtual void Start()
     { 
         UIRadioButton<T>.onClick += OnItemSelect;
+        RefreshUI();
     }
 
     protected virtual void OnDestroy()

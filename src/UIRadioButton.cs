@@ -110,6 +110,12 @@ where T : UIRadioButton<T>
         }
     }
 
+    // Sent by the collection once it has shown this button and its checkmark
+    protected virtual void RefreshUI()
+    {
+        ShowSelected(this == s_LastSelected);
+    }
+
     // Disable the (full screen?) button (can mean a lot)
     public void SetClickable(bool clickable)
     {

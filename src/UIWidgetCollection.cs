@@ -128,6 +128,11 @@ public class UIWidgetCollection : MonoBehaviour {
 
 			// show all children that don't have a parent
 			this.SetUIRender(this, visible);
+			
+			// children settle what showing turned on (radio checkmarks, unavailable actions)
+			if(visible) {
+				Refresh();
+			}
 		}
 		
 	}

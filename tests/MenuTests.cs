@@ -85,11 +85,7 @@ public class MenuTests : EngineTest
         states.m_InitialState = home;
         setup(state);
         root.SetActive(true);
-        // The grid's first Start shows all its buttons, so the menu is entered a second time.
         Engine.Step(0.25f);
-        states.SetState(state.ID);
-        Engine.Step(0.25f);
-        states.SetState(home.ID);
         states.SetState(state.ID);
         Engine.Step(0.25f);
         return state;
@@ -97,10 +93,17 @@ public class MenuTests : EngineTest
 
     ButtonAction[] Buttons() { return m_Grid.GetComponentsInChildren<ButtonAction>(); }
 
+    // A tap as NGUI sends it: OnClick to the collider hit, if any.
+    static void Tap(Component button)
+    {
+        RaycastHit hit;
+        if (Physics.Raycast(new Ray(button.transform.position - Vector3.forward, Vector3.forward), out hit, 10)) hit.collider.SendMessage("OnClick");
+    }
+
     [Fact]
     public void LevelMenuListsTheAreaAndUnlocksIt()
     {
-        MenuStateLevel menu = BuildMenu<MenuStateLevel>(false, m => m.m_Area = "jungle");
+        MenuStateLevel menu = BuildMenu<MenuStateLevel>(false, m => { m.m_Area = "jungle"; m.m_ButtonWidthScale = 1; });
         Assert.Same(m_Grid, menu.m_Buttons);
         ButtonAction[] buttons = Buttons();
         Assert.Equal(new[] { "A", "B", "C", "Unlock" }, buttons.Select(b => b.label.text));
@@ -109,15 +112,18 @@ public class MenuTests : EngineTest
         Near(new Vector3(75, -50, 0), buttons[3].transform.localPosition);
         Assert.Equal(1, buttons[2].transform.childCount - 1);
         Assert.False(m_Back.gameObject.activeSelf);
+        Tap(buttons[1]);
+        Assert.Equal("", Application.loadedLevelName);
 
         menu.m_LoadDisplay = Make("loading", null, false);
-        buttons[3].SendMessage("OnClick");
+        Tap(buttons[3]);
         Engine.Step(0.25f);
         buttons = Buttons();
         Assert.Equal(4, buttons.Length);
         Assert.All(buttons, b => Assert.True(b.collider.enabled));
         Assert.All(m_App.levels.Take(4), l => Assert.NotEqual(Progress.Locked, l.progress));
-        buttons[1].SendMessage("OnClick");
+        Assert.Equal(1, buttons[2].transform.childCount - 1);
+        Tap(buttons[1]);
         Assert.True(menu.m_LoadDisplay.activeSelf);
         Assert.Equal("SceneB", Application.loadedLevelName);
     }

@@ -96,10 +96,12 @@ public class UITests : EngineTest
             choices[i].m_SelectedIcon = Make("check", choices[i].gameObject).AddComponent<UISprite>();
         }
         ChoiceAction action = Widget<ChoiceAction>("go", group.gameObject);
+        ChoiceAction outside = Widget<ChoiceAction>("add", null);
         int deselects = 0;
         Choice.onDeselect += () => deselects++;
         Engine.Step(0.1f);
         Assert.All(choices, c => Assert.False(c.m_SelectedIcon.enabled));
+        Assert.False(action.collider.enabled || outside.collider.enabled);
 
         choices[0].SendMessage("OnClick");
         choices[1].SendMessage("OnClick");
@@ -114,11 +116,12 @@ public class UITests : EngineTest
         Assert.False(action.collider.enabled || choices[1].m_SelectedIcon.enabled);
 
         choices[2].SendMessage("OnClick");
-        action.SendMessage("RefreshUI");
-        Assert.True(action.selected == null && !action.collider.enabled);
         group.HideUI();
         group.ShowUI();
-        Assert.Null(Choice.currentSelection);
+        Assert.True(Choice.currentSelection == null && action.selected == null && !action.collider.enabled);
+        Assert.All(choices, c => Assert.False(c.m_SelectedIcon.enabled));
+        choices[1].SendMessage("OnClick");
+        Assert.True(action.collider.enabled);
         group.HideUI();
         choices[0].SelectItem();
         Assert.False(action.collider.enabled);
