@@ -180,19 +180,53 @@ public class FineOrientation : MonoBehaviour
 	
 	// Easy way to convert a 3x3 euler rotation matrix into a Quaternion.
 	// Using the Unity3d column-vector standard.
+	// Takes the branch of the largest of the trace and the three diagonal terms, so the square root
+	// is always of a positive value.
 	Quaternion RotationMatToQuaternion(Vector3 row1, Vector3 row2, Vector3 row3)
 	{
 		Quaternion quat = Quaternion.identity;
+		float trace = row1.x + row2.y + row3.z;
 		
-		// Uses the x-dominant branch only; if 1 + row1.x - row2.y - row3.z drops to zero or below,
-		// div is infinite or NaN.
-		float sqrtVal = Mathf.Sqrt(1 + row1.x - row2.y - row3.z);
-		float div = 0.5f / sqrtVal;
-		
-		quat.w = (row3.y - row2.z) * div;
-		quat.x = 0.5f * sqrtVal;
-		quat.y = (row1.y + row2.x) * div;
-		quat.z = (row3.x + row1.z) * div;
+		if(trace > 0)
+		{
+			float sqrtVal = Mathf.Sqrt(1 + trace);
+			float div = 0.5f / sqrtVal;
+			
+			quat.w = 0.5f * sqrtVal;
+			quat.x = (row3.y - row2.z) * div;
+			quat.y = (row1.z - row3.x) * div;
+			quat.z = (row2.x - row1.y) * div;
+		}
+		else if(row1.x > row2.y && row1.x > row3.z)
+		{
+			float sqrtVal = Mathf.Sqrt(1 + row1.x - row2.y - row3.z);
+			float div = 0.5f / sqrtVal;
+			
+			quat.w = (row3.y - row2.z) * div;
+			quat.x = 0.5f * sqrtVal;
+			quat.y = (row1.y + row2.x) * div;
+			quat.z = (row3.x + row1.z) * div;
+		}
+		else if(row2.y > row3.z)
+		{
+			float sqrtVal = Mathf.Sqrt(1 + row2.y - row1.x - row3.z);
+			float div = 0.5f / sqrtVal;
+			
+			quat.w = (row1.z - row3.x) * div;
+			quat.x = (row1.y + row2.x) * div;
+			quat.y = 0.5f * sqrtVal;
+			quat.z = (row2.z + row3.y) * div;
+		}
+		else
+		{
+			float sqrtVal = Mathf.Sqrt(1 + row3.z - row1.x - row2.y);
+			float div = 0.5f / sqrtVal;
+			
+			quat.w = (row2.x - row1.y) * div;
+			quat.x = (row3.x + row1.z) * div;
+			quat.y = (row2.z + row3.y) * div;
+			quat.z = 0.5f * sqrtVal;
+		}
 		
 		return quat;
 	}

@@ -31,6 +31,13 @@ public class SceneTests : EngineTest
         Input.compass.rawVector = new Vector3(1, 0, 0);
         Steps(60, 0.05f);
         Assert.Equal(90, Quaternion.Angle(north, orientation.Get()), 1);
+        Input.acceleration = new Vector3(0, -1, 0);
+        Input.compass.rawVector = new Vector3(-1, 0, 0);
+        Steps(60, 0.05f);
+        Assert.Equal(0, Quaternion.Angle(Quaternion.Euler(0, 90, 0), orientation.Get()), 0);
+        Input.compass.rawVector = new Vector3(0, 0, 1);
+        Steps(60, 0.05f);
+        Assert.Equal(0, Quaternion.Angle(Quaternion.Euler(0, 180, 0), orientation.Get()), 0);
         Object.Destroy(orientation.gameObject);
         Engine.Step(0.05f);
 
