@@ -33,8 +33,8 @@ using System.Linq;
     /// <value>The parameter vector.</value>
     public IList<float> parameter
     {
-      // Returns null when xx is not a List<float>.
-      get { return (this.xx as List<float>).AsReadOnly(); }
+      // A read-only view of whatever list holds the parameter.
+      get { return new System.Collections.ObjectModel.ReadOnlyCollection<float>(this.xx); }
 
       set
       {
@@ -76,7 +76,7 @@ using System.Linq;
         // Forward difference of the slope; the arc length adds sqrt(1 + dy²)·h.
         var dy = (this.Evaluate(t + h) - this.Evaluate(t)) / h;
         length += (float) System.Math.Sqrt((1 + dy * dy)) * h;
-        t = this.xx.First() + i * h;
+        t = this.xx.First() + (i + 1) * h;
       }
 
       return length;

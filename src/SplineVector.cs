@@ -51,7 +51,7 @@ public class SplineVector {
 				dist = dist + dy[x] * dy[x];
 			}
 			length += Mathf.Sqrt(dist) * delta;
-			t = param[0] + i * delta;
+			t = param[0] + (i + 1) * delta;
 		}
 		
 		return length;

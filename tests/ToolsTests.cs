@@ -54,9 +54,11 @@ public class ToolsTests : EngineTest
         Assert.Equal(0, spline.Evaluate(2), 4);
         Assert.Equal(0.75f, spline.Evaluate(0.5f), 4);
         Assert.Equal(0, (spline.Evaluate(0.01f) - 2 * spline.Evaluate(0) + spline.Evaluate(-0.01f)) / 0.0001f, 1);
-        SplineVector line = new SplineVector(new List<float> { 0, 1, 2 }, new[] { Vector3.zero, new Vector3(3, 4, 0), new Vector3(6, 8, 0) });
-        Near(new Vector3(4.5f, 6, 0), line.Evaluate(1.5f));
-        Assert.Equal(10, line.ArcLength(), 1);
+        float[] domain = { 0, 1, 2 };
+        Assert.Equal(3.6611f, new Spline(domain, new float[] { 0, 1, 3 }).ArcLength(), 3);
+        SplineVector curve = new SplineVector(domain, new[] { Vector3.zero, new Vector3(1, 1, 0), new Vector3(2, 3, 0) });
+        Near(new Vector3(1, 1, 0), curve.Evaluate(1));
+        Assert.Equal(3.6611f, curve.ArcLength(), 3);
         SplinePath path = new SplinePath();
         path.m_ControlPoints.AddRange(new[] { Vector3.zero, Vector3.right, new Vector3(2, 1, 0) });
         List<Vector3> positions = path.GetPositions(4);
