@@ -24,9 +24,13 @@ public class NGUITile : Tile {
 		x = _x;
 		y = _y;
 		zoom = z;
-		// Clears the last cell's picture in case the provider has none for this one.
+		// Clears the last cell's picture in case the provider has none for this one; the replaced
+		// texture is destroyed as in GotTexture.
+		Texture oldTexture = GetComponent<UITexture>().mainTexture;
 		GetComponent<UITexture>().mainTexture = null;
 		mapProvider.GetTile(x, y, zoom, GotTexture);
+		if(oldTexture != null && oldTexture != GetComponent<UITexture>().mainTexture)
+			Destroy(oldTexture);
 		
 		showing = true;
 	}
