@@ -35,6 +35,16 @@ public abstract class EngineTest : IDisposable
         return go;
     }
 
+    // A renderer whose materials each carry a texture.
+    protected static MeshRenderer Rendered(GameObject go, int materials = 1)
+    {
+        MeshRenderer renderer = go.AddComponent<MeshRenderer>();
+        Material[] shared = new Material[materials];
+        for (int i = 0; i < materials; ++i) shared[i] = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(1, 1) };
+        renderer.sharedMaterials = shared;
+        return renderer;
+    }
+
     protected static void Steps(int frames, float deltaTime = 0.25f)
     {
         for (int i = 0; i < frames; ++i) Engine.Step(deltaTime);

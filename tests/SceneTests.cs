@@ -67,15 +67,6 @@ public class SceneTests : EngineTest
         Assert.Equal(angle - 45, Quaternion.Angle(Quaternion.identity, drag.transform.localRotation), 1);
     }
 
-    static Renderer Rendered(string name, GameObject parent = null, int materials = 1)
-    {
-        Renderer renderer = Make(name, parent).AddComponent<MeshRenderer>();
-        Material[] shared = new Material[materials];
-        for (int i = 0; i < materials; ++i) shared[i] = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(1, 1) };
-        renderer.sharedMaterials = shared;
-        return renderer;
-    }
-
     [Fact]
     public void SceneHelpersDoTheirParts()
     {
@@ -83,7 +74,7 @@ public class SceneTests : EngineTest
         FPSCounter fps = Make("fps").AddComponent<FPSCounter>();
         GameObject plane = Make("plane");
         plane.transform.position = new Vector3(0, 1, 0);
-        FakeShadow shadow = Rendered("shadow", plane).gameObject.AddComponent<FakeShadow>();
+        FakeShadow shadow = Rendered(Make("shadow", plane)).gameObject.AddComponent<FakeShadow>();
         shadow.transform.position = Vector3.zero;
         MoviePlayer movie = Make("movie", null, false).AddComponent<MoviePlayer>();
         movie.m_MoviePath = "intro.mp4"; movie.m_PlayAutomatically = true;
@@ -97,7 +88,7 @@ public class SceneTests : EngineTest
         TimedTextureSwap[] swaps = new TimedTextureSwap[2];
         for (int i = 0; i < 2; ++i)
         {
-            swaps[i] = Rendered("swap" + i).gameObject.AddComponent<TimedTextureSwap>();
+            swaps[i] = Rendered(Make("swap" + i)).gameObject.AddComponent<TimedTextureSwap>();
             swaps[i].m_Textures = textures; swaps[i].m_TimeBetweenSwaps = 0.25f;
         }
         swaps[1].m_SwapOrder = TimedTextureSwap.SwapOrder.Random;
@@ -138,12 +129,12 @@ public class SceneTests : EngineTest
         Assert.True(seen.Count > 1);
         Assert.True(burst == null);
 
-        Renderer queued = Rendered("queued", null, 2);
+        Renderer queued = Rendered(Make("queued"), 2);
         queued.gameObject.AddComponent<SetRenderQueue>();
         Assert.Equal(new[] { 3000, 2000 }, System.Array.ConvertAll(queued.materials, m => m.renderQueue));
         SetRenderQueue.SetOn(queued.gameObject, 4000);
         Assert.All(queued.materials, m => Assert.Equal(4000, m.renderQueue));
-        Renderer replaced = Rendered("replaced", null, 2);
+        Renderer replaced = Rendered(Make("replaced"), 2);
         ReplaceMaterial replace = replaced.gameObject.AddComponent<ReplaceMaterial>();
         replace.m_MaterialOriginal = new Material(replaced.sharedMaterials[1]);
         replace.m_MaterialReplacement = new Material(Shader.Find("Glow"));

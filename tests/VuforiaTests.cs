@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Vuforia;
@@ -7,13 +6,6 @@ using Xunit;
 
 public class VuforiaTests : EngineTest
 {
-    static MeshRenderer Rendered(GameObject go, int materials)
-    {
-        MeshRenderer renderer = go.AddComponent<MeshRenderer>();
-        renderer.sharedMaterials = Enumerable.Range(0, materials).Select(i => new Material(Shader.Find("Diffuse"))).ToArray();
-        return renderer;
-    }
-
     [Fact]
     public void SetUpAttachesTheBehavioursAndTurnsOffPlaceholders()
     {
