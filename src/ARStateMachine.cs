@@ -4,6 +4,8 @@ public class ARStateMachine : StateMachine {
 	public AudioSource m_AudioSource = null;
     public Animation m_Animation = null;
 
+	private bool m_ResumeAudio = false;
+
 	private ARTrackableEventHandler arEventHandler {
 		get { return transform.parent.GetComponent<ARTrackableEventHandler>(); }
 	}
@@ -64,10 +66,14 @@ public class ARStateMachine : StateMachine {
 
 		if (m_AudioSource != null) {
             if (paused) {
+                // Only a clip that plays when the target is lost resumes; a repeated loss keeps
+                // what the first one saw.
+                if (enabled) {
+                    m_ResumeAudio = m_AudioSource.isPlaying;
+                }
                 m_AudioSource.Pause();
-            } else {
-                // Play resumes from the pause point; with no paused clip it starts the assigned
-                // clip.
+            } else if (m_ResumeAudio && !enabled) {
+                // Play resumes from the pause point.
                 m_AudioSource.Play();
             }
 		}

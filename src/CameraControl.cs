@@ -242,6 +242,11 @@ public class CameraControl : MonoBehaviour
       }
       m_FingerDistance = distance;
     }
+    else if (count == 1)
+    {
+      // The finger left down after a pinch drags on from where it is now.
+      m_LastInputPosition = lastPoint;
+    }
   }
 
   /// <summary>

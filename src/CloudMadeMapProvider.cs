@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ComponentModel;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 
@@ -36,10 +37,10 @@ public class CloudMadeMapProvider : Tile.AbstractMapProvider
     string url = m_Instance.m_RouteURL.FormatWith(ToDict(new
     {
       api_key = m_Instance.m_CloudMadeAPIKey,
-      start_lon = start.x.ToString(),
-      start_lat = start.y.ToString(),
-      end_lon = destination.x.ToString(),
-      end_lat = destination.y.ToString(),
+      start_lon = start.x.ToString(CultureInfo.InvariantCulture),
+      start_lat = start.y.ToString(CultureInfo.InvariantCulture),
+      end_lon = destination.x.ToString(CultureInfo.InvariantCulture),
+      end_lat = destination.y.ToString(CultureInfo.InvariantCulture),
       trans_mode = mode
     }));
     m_Instance.StartCoroutine(StartRouteRequest(url));
@@ -145,7 +146,7 @@ public class CloudMadeMapProvider : Tile.AbstractMapProvider
         MatchCollection floatMatches = reFloat.Matches(m.Value);
         foreach (Match f in floatMatches)
         {
-          floats.Add((float)Convert.ToDouble(f.Value));
+          floats.Add((float)Convert.ToDouble(f.Value, CultureInfo.InvariantCulture));
         }
         // Pairs are read as latitude then longitude, stored as x = longitude, y = latitude.
         Vector2 point = new Vector2(floats[1], floats[0]);

@@ -20,9 +20,9 @@ public class FineOrientation : MonoBehaviour
 	private float m_ALPHA_COMP = 0.5f;
 	private float m_ALPHA_GRAV = 0.15f;
 	/// <summary>
-	/// Chord length between unit vectors 1 degree apart: 2 - 2cos(1°) is about 0.000305.
+	/// Chord length between unit vectors 1 degree apart: sqrt(2 - 2cos(1°)) is about 0.0175.
 	/// </summary>
-	private float m_AMPLITUDE_COMP = 2f - 2f * Mathf.Cos (1f * Mathf.Deg2Rad); // 1 degree amplitude
+	private float m_AMPLITUDE_COMP = Mathf.Sqrt(2f - 2f * Mathf.Cos (1f * Mathf.Deg2Rad)); // 1 degree amplitude
 	
 	private static Gyroscope m_Gyro;
 

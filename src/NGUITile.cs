@@ -28,7 +28,9 @@ public class NGUITile : Tile {
 		// texture is destroyed as in GotTexture.
 		Texture oldTexture = GetComponent<UITexture>().mainTexture;
 		GetComponent<UITexture>().mainTexture = null;
-		mapProvider.GetTile(x, y, zoom, GotTexture);
+		// A texture that arrives after the tile was re-shown elsewhere is dropped.
+		string shown = tileName;
+		mapProvider.GetTile(x, y, zoom, delegate(Texture2D tex) { if (tileName == shown) GotTexture(tex); });
 		if(oldTexture != null && oldTexture != GetComponent<UITexture>().mainTexture)
 			Destroy(oldTexture);
 		

@@ -123,8 +123,9 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 				float x = 0;
 				float y = 0;
 				
-				// A non-empty line with no comma throws here, since pos[1] is out of range.
-				if(float.TryParse(pos[0], out x) && float.TryParse(pos[1], out y))
+				// Numbers use a dot for decimals whatever the device's locale.
+				if(pos.Length > 1 && float.TryParse(pos[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+					&& float.TryParse(pos[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
 					array.Add( new Vector2(x, y) );
 			}
 		}
@@ -381,10 +382,9 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 		{
 			foreach(Vector3 point in path.m_ControlPoints)
 			{
-				// Control points are stored as world positions and turned back to pixels before
-				// writing.
-				Vector2 pixels = (Vector2) worldToMapFunc(point);
-				file.WriteLine(pixels.x + "," + pixels.y);
+				// Control points hold the data file's pixel positions, written as they were read.
+				Vector2 pixels = (Vector2) point;
+				file.WriteLine(pixels.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + pixels.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 	}
@@ -474,6 +474,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 		{
 			updateFunction(www.texture);
 		}
+		www.Dispose();
 	}
 	
 	public override void GetTile (int x, int y, int z, Tile.UpdateTexture updateFunction)
@@ -575,9 +576,10 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 			{
 				Vector3 left = corners[i-1];
 				Vector3 right = corners[i];
-				// The edge with the smallest summed distance to both ends is picked as nearest,
-				// then the point is projected onto it and clamped to the edge's ends.
-				float tempLength =  Vector2.Distance(left, map_pos) + Vector2.Distance(right, map_pos);
+				// The edge whose nearest point is closest is picked, then the point is projected
+				// onto it and clamped to the edge's ends.
+				float along = Mathf.Clamp01(Vector2.Dot(map_pos - left, right - left) / (right - left).sqrMagnitude);
+				float tempLength = Vector2.Distance(left + along * (right - left), map_pos);
 				
 				if (tempLength < distance)
 				{

@@ -65,6 +65,7 @@ public class ScreenFade : MonoBehaviour
 	}
 	public void SetBlack()
 	{
+		alphaChange = 0;
 		SetAlpha (1);
 		GetComponent<UISprite>().enabled = true;
 	}

@@ -60,9 +60,10 @@ public class Tile : MonoBehaviour {
         // texture for keeps it.
         renderer.material = defaultMat;
 
-		// The callback may fire now or later from a coroutine, so the tile may be re-shown before
-		// it arrives.
-		mapProvider.GetTile (x, y, zoom, GotTexture);
+		string shown = tileName;
+		// The callback may fire now or later from a coroutine; one that arrives after the tile was
+		// re-shown elsewhere is dropped.
+		mapProvider.GetTile (x, y, zoom, delegate(Texture2D tex) { if (tileName == shown) GotTexture(tex); });
 
         renderer.enabled = true;
         

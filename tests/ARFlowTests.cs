@@ -149,6 +149,9 @@ public class ARFlowTests : ARSceneTest
         Steps(2);
         Assert.Same(second, m_Machine.CurrentState());
         Assert.False(m_Audio.isPlaying);
+        m_Target.OnTrackerUpdate(TrackableBehaviour.Status.NOT_FOUND);
+        m_Target.OnTrackerUpdate(TrackableBehaviour.Status.TRACKED);
+        Assert.False(m_Audio.isPlaying);
     }
 
     [Theory]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,8 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         Engine.Reset();
+        // A device whose locale writes decimals with a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Application.RegisterLogCallback((text, stack, type) => { m_Log.Add(text); if (type == LogType.Exception) m_Exceptions++; });
     }
 

@@ -10,8 +10,8 @@ public class ResourceMapTests : EngineTest
     void BuildMaps()
     {
         NewStreamingAssets();
-        WriteMap("north", 0, 0, 2, 2, "2,1", "10,-10\n20,-20\n30,-30\n", 1);
-        WriteMap("south", 2, 1, 2, 2, "2", "600,-300\n700,-400", 11);
+        WriteMap("north", 0, 0, 2, 2, "2,1", "10,-10\n\r\n20,-20\n40\n30,-30\n", 1);
+        WriteMap("south", 2, 1, 2, 2, "2", "600,-300\n700.5,-400", 11);
         m_Provider = Make("maps").AddComponent<ResourceMapProvider>();
         m_Provider.textureSize = 256;
         m_Provider.m_ResourceLocations = new[] { "north", "missing", "south" };
@@ -44,7 +44,7 @@ public class ResourceMapTests : EngineTest
         Assert.Equal(0, TileWidth(5, 5));
 
         Assert.Equal(5, m_Provider.pointPositions.Count);
-        Assert.Equal(new Vector3(700, -400, 0), m_Provider.GetPointPosition(4));
+        Assert.Equal(new Vector3(700.5f, -400, 0), m_Provider.GetPointPosition(4));
         Assert.Equal(Vector3.zero, m_Provider.GetPointPosition(5));
         Assert.Equal(new[] { "north", "south" }, m_Provider.GetAllPoints().Keys);
         Assert.Equal(new Rect(0, 0, 4, 3), m_Provider.GetTileBounds());

@@ -133,6 +133,12 @@ public class TileMapTests : EngineTest
         Fingers(TouchPhase.Moved, 550, 750);
         Steps(20, 0.1f);
         Assert.True(m_Camera.orthographicSize < 5);
+        float x = m_Camera.transform.position.x;
+        Input.touches = new[] { new Touch { phase = TouchPhase.Ended, position = new Vector2(550, 300) }, new Touch { phase = TouchPhase.Moved, position = new Vector2(750, 300) } };
+        Engine.Step(0.1f);
+        Fingers(TouchPhase.Moved, 750);
+        Steps(20, 0.1f);
+        Assert.Equal(x, m_Camera.transform.position.x, 3);
 
         m_Control.SendMessage("OnScroll", -10f);
         Steps(30, 0.1f);

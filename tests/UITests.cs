@@ -190,8 +190,11 @@ public class UITests : EngineTest
         fade.FadeDown(0.5f);
         Steps(3, 0.25f);
         Assert.True(sprite.color.a == 1 && sprite.enabled);
+        fade.FadeUp(1);
+        Engine.Step(0.25f);
         fade.SetBlack();
-        Assert.Equal(1, sprite.color.a);
+        Steps(5, 0.25f);
+        Assert.True(sprite.color.a == 1 && sprite.enabled);
 
         UIRootPortrait root = Make("root").AddComponent<UIRootPortrait>();
         Screen.width = 1080; Screen.height = 1920;

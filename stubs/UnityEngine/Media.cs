@@ -162,5 +162,6 @@ namespace UnityEngine
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
+        public void Dispose() { }
     }
 }
