@@ -28,9 +28,7 @@ public class NGUITile : Tile {
 		// texture is destroyed as in GotTexture.
 		Texture oldTexture = GetComponent<UITexture>().mainTexture;
 		GetComponent<UITexture>().mainTexture = null;
-		// A texture that arrives after the tile was re-shown elsewhere is dropped.
-		string shown = tileName;
-		mapProvider.GetTile(x, y, zoom, delegate(Texture2D tex) { if (tileName == shown) GotTexture(tex); });
+		mapProvider.GetTile(x, y, zoom, ForShownCell(GotTexture));
 		if(oldTexture != null && oldTexture != GetComponent<UITexture>().mainTexture)
 			Destroy(oldTexture);
 		

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 /// <summary>
 /// Tile provider that reads each map's data file and tile images from
@@ -124,8 +125,8 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 				float y = 0;
 				
 				// Numbers use a dot for decimals whatever the device's locale.
-				if(pos.Length > 1 && float.TryParse(pos[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
-					&& float.TryParse(pos[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+				if(pos.Length > 1 && float.TryParse(pos[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+					&& float.TryParse(pos[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 					array.Add( new Vector2(x, y) );
 			}
 		}
@@ -384,7 +385,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 			{
 				// Control points hold the data file's pixel positions, written as they were read.
 				Vector2 pixels = (Vector2) point;
-				file.WriteLine(pixels.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + pixels.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				file.WriteLine(pixels.x.ToString(CultureInfo.InvariantCulture) + "," + pixels.y.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 	}

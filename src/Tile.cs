@@ -60,10 +60,9 @@ public class Tile : MonoBehaviour {
         // texture for keeps it.
         renderer.material = defaultMat;
 
-		string shown = tileName;
-		// The callback may fire now or later from a coroutine; one that arrives after the tile was
-		// re-shown elsewhere is dropped.
-		mapProvider.GetTile (x, y, zoom, delegate(Texture2D tex) { if (tileName == shown) GotTexture(tex); });
+		// The callback may fire now or later from a coroutine, so the tile may be re-shown before
+		// it arrives.
+		mapProvider.GetTile (x, y, zoom, ForShownCell(GotTexture));
 
         renderer.enabled = true;
         
@@ -74,6 +73,13 @@ public class Tile : MonoBehaviour {
     }
 
 	public delegate void UpdateTexture(Texture2D texture);
+
+	// Hands a texture on only while the tile still shows the cell it was asked for; one that
+	// arrives after the tile was re-shown elsewhere is dropped.
+	protected UpdateTexture ForShownCell(UpdateTexture gotTexture) {
+		string shown = tileName;
+		return delegate(Texture2D tex) { if (tileName == shown) gotTexture(tex); };
+	}
 
 	private void GotTexture(Texture2D texture) {
 
