@@ -42,7 +42,7 @@ public class MonsterTruckStateDrive : ARStateAnim
 		{
 			newObj.transform.parent = m_MudSplatParent;
 			newObj.transform.localPosition = new Vector3( Random.Range(-300,300), Random.Range(-400,400), 1 );
-			newObj.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(0, 3.1415926535897931f) * Mathf.Rad2Deg);
+			newObj.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(0, Mathf.PI) * Mathf.Rad2Deg);
 			newObj.transform.localScale = Random.Range(200f, 300f) * new Vector3(distanceScale, distanceScale, distanceScale);
 		}
 		

@@ -218,9 +218,9 @@ public class TileLayer : MonoBehaviour
 		// Ground resolution at the equator for zoom 0 is 156543 m per pixel; this constant is that
 		// divided by 1000, so the result is per 1000 pixels. At latitude 60 and zoom 12 it gives
 		// about 0.0191.
-		float metersPerPixel = 156.54303f * Mathf.Cos(0.017453292f * latitude) / Mathf.Pow(2, zoom);
+		float metersPerPixel = 156.54303f * Mathf.Cos(Mathf.Deg2Rad * latitude) / Mathf.Pow(2, zoom);
 		// Distance in metres becomes map units, with tileScale relative to a 256-pixel tile.
-		return (distance / (float)metersPerPixel) * (tileScale / 256);
+		return (distance / metersPerPixel) * (tileScale / 256);
 	}
 
 	public void AddMapElement(IMapElement item)
