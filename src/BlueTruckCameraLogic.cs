@@ -54,14 +54,14 @@ public class BlueTruckCameraLogic : MonoBehaviour
 			if (mouse_type == MouseType.DRAG && !held.isDone)
 			{
 			
-				RaycastHit hits = new RaycastHit();
+				RaycastHit hit = new RaycastHit();
 				
 				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				// The piece follows the ray's hit on the working surface. Drags off the surface
 				// leave it where it was.
-				if (m_WorkingSurface.Raycast(ray, out hits, 1000f))
+				if (m_WorkingSurface.Raycast(ray, out hit, 1000f))
 				{
-					held.transform.position = hits.point;
+					held.transform.position = hit.point;
 					//Follow rot
 					held.transform.rotation = Quaternion.Lerp( held.transform.rotation, held.originalRotation, 0.5f);
 					held.rigidbody.angularVelocity = Vector3.zero;

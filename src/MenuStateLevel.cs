@@ -22,7 +22,7 @@ public class MenuStateLevel : MenuState
     }
   }
 
-  public override void Begin(int a)
+  public override void Begin(int prevState)
   {
     // Levels whose display name is "!" never get a button; Unlock below still unlocks them.
     var scenes = (from l in App.instance.levels where l.area == m_Area && l.displayName != "!" select l);

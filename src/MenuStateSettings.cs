@@ -18,7 +18,7 @@ public class MenuStateSettings : MenuState
     base.Awake();
 	}
 
-  public override void Begin(int a)
+  public override void Begin(int prevState)
   {
     // Row count is fixed at three whatever the length of settings.
     int rows = 3;

@@ -112,7 +112,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 	/// </summary>
 	Vector2[] LoadPoints(string[] lines)
 	{
-		List<Vector2> array = new List<Vector2>();
+		List<Vector2> points = new List<Vector2>();
 		
 		int index = 5;
 		for (int i = index; i < lines.Length; i++)
@@ -127,10 +127,10 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 				// Numbers use a dot for decimals whatever the device's locale.
 				if(pos.Length > 1 && float.TryParse(pos[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
 					&& float.TryParse(pos[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-					array.Add( new Vector2(x, y) );
+					points.Add( new Vector2(x, y) );
 			}
 		}
-		return array.ToArray();
+		return points.ToArray();
 	}
 	
 	Vector2 LoadTileOffset(string[] lines)
@@ -153,7 +153,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 	/// </summary>
 	List<int> LoadSections(string[] lines)
 	{
-		List<int> array = new List<int>();
+		List<int> sections = new List<int>();
 		
 		string sectionCounts = lines[4];
 		string[] counts = sectionCounts.Split(',');
@@ -162,10 +162,10 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 		{
 			int count = 0;
 			if(int.TryParse(countString, out count))
-				array.Add(count);
+				sections.Add(count);
 		}
 		
-		return array;
+		return sections;
 	}
 	
 	/// <summary>

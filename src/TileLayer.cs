@@ -190,16 +190,12 @@ public class TileLayer : MonoBehaviour
 
 	public Vector3 TileToMapPos(float tile_x, float tile_y, int zoom)
 	{
-		Vector3 tileSpacePos = m_MapProvider.TileToMapPos (tile_x, tile_y, m_Zoom);
-
-		return tileSpacePos;
+		return m_MapProvider.TileToMapPos (tile_x, tile_y, m_Zoom);
 	}
 	
-	public Vector3 MapToTilePos(float tile_x, float tile_y)
+	public Vector3 MapToTilePos(float lon, float lat)
 	{
-		Vector3 mapSpacePos = m_MapProvider.MapToTilePos (tile_x, tile_y, m_Zoom);
-
-		return mapSpacePos;
+		return m_MapProvider.MapToTilePos (lon, lat, m_Zoom);
 	}
 
 	public Vector3 MapToWorldPos(float lon, float lat, int zoom)
@@ -354,14 +350,12 @@ public class TileLayer : MonoBehaviour
 		IEnumerable<Vector3> tilePos = from tile in m_Tiles select tile.tilePos;
 
 		Vector3 newTilePos = new Vector3(m_CamMinTile.x, m_CamMinTile.y, 0);
-		// The loop variable named y walks the x range and x walks the y range; both fill
-		// newTilePos correctly.
-		for(float y = m_CamMinTile.x; y <= m_CamMaxTile.x; y++)
+		for(float x = m_CamMinTile.x; x <= m_CamMaxTile.x; x++)
 		{
-			for(float x = m_CamMinTile.y; x <= m_CamMaxTile.y; x++)
+			for(float y = m_CamMinTile.y; y <= m_CamMaxTile.y; y++)
 			{
-				newTilePos.x = y;
-				newTilePos.y = x;
+				newTilePos.x = x;
+				newTilePos.y = y;
 				
 				// Integer comparison, so a tile is created only for cells with no active tile.
 				if(tilePos.Contains (newTilePos, comparer) == false)

@@ -120,9 +120,9 @@ where T : UIRadioButton<T>
     public void SetClickable(bool clickable)
     {
         // Set Color
-        foreach (UIWidget sprite in GetComponentsInChildren<UIWidget>())
+        foreach (UIWidget widget in GetComponentsInChildren<UIWidget>())
         {
-            sprite.color = clickable ? m_EnabledColor : m_DisabledColor;
+            widget.color = clickable ? m_EnabledColor : m_DisabledColor;
         }
         
         // Enabled Button (Disabled it if there's no origin, this is the button)
