@@ -188,7 +188,7 @@ public class CameraControl : MonoBehaviour
     
     // Pixels become world units relative to the longer screen side; e.g. on 1280x720 with size 5,
     // 128 pixels move 128*5*(2/1280)*1.78 = 1.78 units.
-    float worldPerPixel = 2.0f / (float)Mathf.Max(Screen.width, Screen.height);
+    float worldPerPixel = 2.0f / Mathf.Max(Screen.width, Screen.height);
     //convert to world distance
     Vector3 worldSpaceDelta = delta * m_Camera.orthographicSize * worldPerPixel * aspect;
     

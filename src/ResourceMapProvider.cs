@@ -384,8 +384,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 			foreach(Vector3 point in path.m_ControlPoints)
 			{
 				// Control points hold the data file's pixel positions, written as they were read.
-				Vector2 pixels = (Vector2) point;
-				file.WriteLine(pixels.x.ToString(CultureInfo.InvariantCulture) + "," + pixels.y.ToString(CultureInfo.InvariantCulture));
+				file.WriteLine(point.x.ToString(CultureInfo.InvariantCulture) + "," + point.y.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 	}
@@ -407,8 +406,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 			// points or this indexes past the array.
 			for(int end = index + count; index < end; ++index)
 			{
-				Vector3 worldPos = map.points[index];
-				path.m_ControlPoints.Add(worldPos);
+				path.m_ControlPoints.Add(map.points[index]);
 			}
 
 			map.paths.Add(path);
@@ -566,11 +564,11 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 			
 			// Five corners close the loop so edges i-1..i cover all four sides.
 			Vector3[] corners = {
-				(Vector3)new Vector2(map.bounds.x, map.bounds.y),
-				(Vector3)new Vector2(map.bounds.x + map.bounds.width, map.bounds.y),
-				(Vector3)new Vector2(map.bounds.x + map.bounds.width, map.bounds.y + map.bounds.height),
-				(Vector3)new Vector2(map.bounds.x, map.bounds.y + map.bounds.height),
-				(Vector3)new Vector2(map.bounds.x, map.bounds.y)
+				new Vector2(map.bounds.x, map.bounds.y),
+				new Vector2(map.bounds.x + map.bounds.width, map.bounds.y),
+				new Vector2(map.bounds.x + map.bounds.width, map.bounds.y + map.bounds.height),
+				new Vector2(map.bounds.x, map.bounds.y + map.bounds.height),
+				new Vector2(map.bounds.x, map.bounds.y)
 				};
 			
 			for (int i = 1; i < corners.Length; ++i)
