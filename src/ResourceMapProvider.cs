@@ -577,8 +577,7 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 				Vector3 right = corners[i];
 				// The edge whose nearest point is closest is picked, then the point is projected
 				// onto it and clamped to the edge's ends.
-				float along = Mathf.Clamp01(Vector2.Dot(map_pos - left, right - left) / (right - left).sqrMagnitude);
-				float tempLength = Vector2.Distance(left + along * (right - left), map_pos);
+				float tempLength = ZenbeRen.DistanceToLineSegment(map_pos, left, right);
 				
 				if (tempLength < distance)
 				{
