@@ -587,24 +587,12 @@ public class ResourceMapProvider : Tile.AbstractMapProvider
 				
 			}
 			
-			Vector3 p1 = corners[closest - 1];
-			Vector3 p2 = corners[closest];
+			Vector3 point = ZenbeRen.ClosestPointOnLineSegment(map_pos, corners[closest - 1], corners[closest]);
 			
-			double lengthSquared = System.Math.Pow( (p2 - p1).magnitude, 2.0f );
-			
-			float dot = Vector2.Dot(map_pos - p1, p2 - p1);
-			Vector3 point = p1 + (float)(dot / lengthSquared) * (p2 - p1);
-			
-			if(dot / lengthSquared <= 0.0f)
-				point = p1;
-			if(dot / lengthSquared >= 1.0f)
-				point = p2;
-			
-			float length = Vector3.Distance( point, map_pos );
-			if(length < closestDistance)
+			if(distance < closestDistance)
 			{
 				closestPos = point;
-				closestDistance = length;
+				closestDistance = distance;
 			}
 		}
 		return closestPos / textureSize;
