@@ -99,11 +99,11 @@ public class ZenbeRen {
 
 	/// CatmullRom interpolation functions using 4 coordinates. The curve always goes through value2 and value3.
 	public static float CatmullRom (float value1, float value2, float value3, float value4, float amount) {
-		float amountSqrt = amount * amount;
-		float amountCube = amountSqrt * amount;
+		float amountSquared = amount * amount;
+		float amountCube = amountSquared * amount;
 		// amount runs from 0 to 1, giving value2 at 0 and value3 at 1.
 		return 0.5f * (2.0f * value2 + (value3 - value1) * amount + 
-			(2.0f * value1 - 5.0f * value2 + 4.0f * value3 - value4) * amountSqrt + 
+			(2.0f * value1 - 5.0f * value2 + 4.0f * value3 - value4) * amountSquared + 
 			(3.0f * value2 - value1 - 3.0f * value3 + value4) * amountCube);
     }
 }
